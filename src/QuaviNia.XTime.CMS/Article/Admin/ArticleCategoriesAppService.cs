@@ -1,0 +1,15 @@
+using Volo.Abp.Application.Dtos;
+using Volo.Abp.Application.Services;
+using Volo.Abp.Domain.Repositories;
+using Volo.Abp.Identity;
+using Volo.Abp.ObjectMapping;
+using QuaviNia.XTime.CMS.Article.Admin.Dtos;
+
+namespace QuaviNia.XTime.CMS.Article;
+
+public class ArticleCategoriesAppService : CMSAppService, IArticleCategoriesAppService
+{
+    public ArticleCategoriesAppService()
+    {
+    }
+}
