@@ -373,6 +373,7 @@ namespace QuaviNia.XTime.CMS.Admin.Article
             //移除文章标签关系,重新添加
             var articleTagsResult = await _articleTagsAdminAppService.Update(new ArticleTagsCreateDto
             {
+                ChannelId = article.ChannelId,
                 ArticleId = article.Id,
                 SiteId = article.SiteId,
                 TagNames = input.TagList

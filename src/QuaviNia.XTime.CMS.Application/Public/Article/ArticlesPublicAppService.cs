@@ -3,12 +3,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Volo.Abp.Application.Dtos;
 using Microsoft.Extensions.Logging;
-using QuaviNia.XTime.Article;
 using QuaviNia.XTime.CMS.Article.Manager;
 using QuaviNia.XTime.CMS.Article.Public.Dtos;
 using QuaviNia.XTime.CMS.Article;
 using QuaviNia.XTime.CMS.Exceptions;
-using QuaviNia.XTime.CMS.Permissions;
 using QuaviNia.XTime.CMS.User;
 using QuaviNia.XTime.Site.Site;
 using QuaviNia.XTime.Site.Common;
@@ -144,7 +142,7 @@ public class ArticlesPublicAppService : ApplicationService, IArticlesPublicAppSe
         IQueryable<CMS.Article.Articles> list = articleQueryable
             .Where(x => x.SiteId == input.SiteId && x.ChannelId == input.ChannelId)
             .Where(x => x.DeleterId == null).Where(x => x.DeletionTime == null)
-            .OrderByDescending(x => x.DisplayOrder).ThenByDescending(x => x.Top).ThenByDescending(x => x.FeatureIcon).ThenByDescending(x => x.LastEditTime);
+            .OrderByDescending(x => x.Sort).ThenByDescending(x => x.IsTop).ThenByDescending(x => x.IsHot).ThenByDescending(x => x.LastModificationTime);
 
 
         var count = 0L;
@@ -230,7 +228,7 @@ public class ArticlesPublicAppService : ApplicationService, IArticlesPublicAppSe
             .LongCount();
         var model = articleQueryable
             .Where(x => x.SiteId == input.SiteId)
-            .OrderByDescending(x => x.LastEditTime)
+            .OrderByDescending(x => x.LastModificationTime)
             .Skip(pagedAndSortedResultRequestDto.SkipCount)
             .Take(pagedAndSortedResultRequestDto.MaxResultCount)
             .ToList()

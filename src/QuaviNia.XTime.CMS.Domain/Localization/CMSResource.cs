@@ -1,0 +1,5 @@
+namespace QuaviNia.XTime.CMS.Localization;
+
+public class CMSResource
+{
+}

@@ -1,0 +1,8 @@
+using Volo.Abp.Modularity;
+
+namespace QuaviNia.XTime.CMS;
+
+[DependsOn(typeof(CMSApplicationModule))]
+public class CMSHttpApiHostModule : AbpModule
+{
+}
