@@ -80,13 +80,20 @@ namespace Volo.Abp.Uow
     {
     }
 
+    public interface IUnitOfWork : IDisposable
+    {
+        Task CompleteAsync(CancellationToken cancellationToken = default);
+    }
+
     public class UnitOfWorkManager
     {
-        /// <summary>The repositories save each write at once, so the unit of work has nothing to complete.</summary>
-        public IDisposable Begin(AbpUnitOfWorkOptions options, bool requiresNew = false) => new UnitOfWork();
+        /// <summary>The repositories save each write at once, so completing the unit of work has nothing left to save.</summary>
+        public IUnitOfWork Begin(AbpUnitOfWorkOptions options, bool requiresNew = false) => new UnitOfWork();
 
-        private sealed class UnitOfWork : IDisposable
+        private sealed class UnitOfWork : IUnitOfWork
         {
+            public Task CompleteAsync(CancellationToken cancellationToken = default) => Task.CompletedTask;
+
             public void Dispose()
             {
             }

@@ -73,6 +73,8 @@ public class AdminArticlesTests : CmsTestBase
         Assert.Equal("Alpha two", await Titles("Status=1"));
         Assert.Equal("Alpha two", await Titles($"CategoryId={CMSDbContext.LifeCategoryId}"));
         Assert.Equal("Alpha two", await Titles($"TagId={blue}"));
+        Assert.Equal("", await Titles($"CategoryId={Guid.NewGuid()}"));
+        Assert.Equal("", await Titles($"TagId={Guid.NewGuid()}"));
     }
 
     [Fact]

@@ -234,21 +234,15 @@ namespace QuaviNia.XTime.CMS.Admin.Article
             {
                 var categoriesList = await _articleCategoriesRepository.GetListAsync(x => x.CategoryId == input.CategoryId)
                     .ConfigureAwait(false);
-                if (categoriesList.Any())
-                {
-                    var categoryArticleIds = categoriesList.Select(x => x.ArticleId).ToList();
-                    queryableWithMembers = queryableWithMembers.Where(x => categoryArticleIds.Contains(x.Articles.Id));
-                }
+                var categoryArticleIds = categoriesList.Select(x => x.ArticleId).ToList();
+                queryableWithMembers = queryableWithMembers.Where(x => categoryArticleIds.Contains(x.Articles.Id));
             }
             if (input.TagId != null && input.TagId != Guid.Empty)
             {
                 var articlesTagsList = await _articlesTagsRepository.GetListAsync(x => x.TagId == input.TagId)
                     .ConfigureAwait(false);
-                if (articlesTagsList.Any())
-                {
-                    var tagArticleIds = articlesTagsList.Select(x => x.ArticleId).ToList();
-                    queryableWithMembers = queryableWithMembers.Where(x => tagArticleIds.Contains(x.Articles.Id));
-                }
+                var tagArticleIds = articlesTagsList.Select(x => x.ArticleId).ToList();
+                queryableWithMembers = queryableWithMembers.Where(x => tagArticleIds.Contains(x.Articles.Id));
             }
 
             var totalCount = queryableWithMembers.Count();
@@ -266,7 +260,7 @@ namespace QuaviNia.XTime.CMS.Admin.Article
         /// <returns></returns>
         public virtual async Task<ArticlesCreateResponseDto> InsertAsync(ArticlesCreateDto input)
         {
-            using (_unitOfWorkManager.Begin(new AbpUnitOfWorkOptions(), true))
+            using (var uow = _unitOfWorkManager.Begin(new AbpUnitOfWorkOptions(), true))
             {
                 var response = new ArticlesCreateResponseDto();
                 var article = await _articlesManager.CreateAsync(
@@ -321,6 +315,7 @@ namespace QuaviNia.XTime.CMS.Admin.Article
                     Id = x.TagId,
                     Name = x.TagName
                 }).ToList();
+                await uow.CompleteAsync().ConfigureAwait(false);
                 return response;
             }
         }
