@@ -11,17 +11,17 @@ namespace QuaviNia.XTime.CMS.Article;
 public class ArticleCategoriesAdminAppService : CMSAppService, IArticleCategoriesAdminAppService
 {
     private readonly IArticleCategoriesRepository _articleCategoriesRepository;
-    private readonly ArticleCategroiesManager      _articleCategroiesManager;
+    private readonly ArticleCategoriesManager      _articleCategoriesManager;
     public ArticleCategoriesAdminAppService( IArticleCategoriesRepository articleCategoriesRepository
-        ,ArticleCategroiesManager articleCategroiesManager)
+        ,ArticleCategoriesManager articleCategoriesManager)
 
     {
         _articleCategoriesRepository = articleCategoriesRepository;
-        _articleCategroiesManager = articleCategroiesManager;
+        _articleCategoriesManager = articleCategoriesManager;
     }
     public async Task InsertAsync(ArticleCategoriesCreateDto input)
     {
-        var articleCategories =    await _articleCategroiesManager.CreateAsync(input.ArticleId,input.CategoryIds).ConfigureAwait(false);
+        var articleCategories =    await _articleCategoriesManager.CreateAsync(input.ArticleId,input.CategoryIds).ConfigureAwait(false);
         await _articleCategoriesRepository.InsertManyAsync(articleCategories, autoSave: true).ConfigureAwait(false);
     }
 

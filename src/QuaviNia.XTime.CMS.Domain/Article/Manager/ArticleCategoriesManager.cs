@@ -2,7 +2,7 @@ using Volo.Abp.Domain.Services;
 
 namespace QuaviNia.XTime.CMS.Article.Manager;
 
-public class ArticleCategroiesManager : DomainService
+public class ArticleCategoriesManager : DomainService
 {
     public Task<List<ArticleCategories>> CreateAsync(Guid articleId, List<Guid> categoryIds)
     {
