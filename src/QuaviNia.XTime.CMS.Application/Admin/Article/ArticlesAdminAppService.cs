@@ -107,7 +107,7 @@ namespace QuaviNia.XTime.CMS.Admin.Article
             //创建人
             if (model.CreatorId.HasValue)
             {
-                var user = (await _usersRepository.GetListAsync(x => x.Id == Guid.Parse(model.CreatorId.ToString())).ConfigureAwait(false)).FirstOrDefault();
+                var user = (await _usersRepository.GetListAsync(x => x.Id == model.CreatorId).ConfigureAwait(false)).FirstOrDefault();
                 if (user != null)
                 {
                     response.User.Id = user.Id;
@@ -168,7 +168,6 @@ namespace QuaviNia.XTime.CMS.Admin.Article
         /// <returns></returns>
         public virtual async Task AddViewCountAsync(Guid id)
         {
-            var response = new ArticlesDto();
             var model = await _articlesRepository.FirstOrDefaultAsync(x => x.Id == id).ConfigureAwait(false);
             if (model == null)
             {
@@ -247,8 +246,8 @@ namespace QuaviNia.XTime.CMS.Admin.Article
 
             var totalCount = queryableWithMembers.Count();
 
-            var response2 = queryableWithMembers.PageBy(filter).Select(x => x.Articles).ToList();
-            response = new PagedResultDto<ArticlesPageDto>(totalCount, response2);
+            var items = queryableWithMembers.PageBy(filter).Select(x => x.Articles).ToList();
+            response = new PagedResultDto<ArticlesPageDto>(totalCount, items);
 
             return response;
         }

@@ -59,8 +59,7 @@ public class ArticlesPublicAppService : ApplicationService, IArticlesPublicAppSe
         var response = new ArticlesDto();
         try {
             _logger.LogInformation($"QuaviNia.XTime.CMS.Public.Article,Start:{id}");
-            var s = await _articlesRepository.GetListAsync(x => x.Id == id).ConfigureAwait(false);
-            var model = s.FirstOrDefault();
+            var model = (await _articlesRepository.GetListAsync(x => x.Id == id).ConfigureAwait(false)).FirstOrDefault();
             if (model == null) {
                 throw new DataNotExistsErrorException("id");
             }
@@ -84,7 +83,7 @@ public class ArticlesPublicAppService : ApplicationService, IArticlesPublicAppSe
 
             _logger.LogInformation("QuaviNia.XTime.CMS.Public.Article,site");
             if (model.CreatorId != null) {
-                var user = (await _usersRepository.GetListAsync(x => x.Id == Guid.Parse(model.CreatorId.ToString())).ConfigureAwait(false)).FirstOrDefault();
+                var user = (await _usersRepository.GetListAsync(x => x.Id == model.CreatorId).ConfigureAwait(false)).FirstOrDefault();
                 if (user != null) {
                     response.User.Id = user.Id;
                     response.User.Name = user.Name;
