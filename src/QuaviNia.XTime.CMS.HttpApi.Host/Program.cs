@@ -24,7 +24,9 @@ app.Use(async (context, next) =>
     }
     catch (Exception ex)
     {
-        context.Response.StatusCode = ex is DataNotExistsErrorException or EntityNotFoundException ? 404 : 500;
+        context.Response.StatusCode = ex is DataNotExistsErrorException or EntityNotFoundException
+            ? StatusCodes.Status404NotFound
+            : StatusCodes.Status500InternalServerError;
         await context.Response.WriteAsJsonAsync(new { error = ex.Message });
     }
 });
